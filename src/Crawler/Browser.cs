@@ -20,6 +20,7 @@ namespace WebDriverCrawler.Crawler
 		private IWebDriver intDriver = null;
 		private String intFillerWord = "WebDriverCrawler";
 		private String[] intEventAttributes = { "onclick", "ondblclick", "onmouseover" };
+		private String[] intTextInputTypes = { "", "text", "search", "email", "password" };
 
 		public void Open()
 		{
@@ -69,7 +70,7 @@ namespace WebDriverCrawler.Crawler
 					IWebElement FormToSubmit = FindElement(_Node.Form.Element);
 					foreach (InputElement Input in _Node.Form.Element.InputElements)
 					{
-						if (new String[] { "", "text", "search", "email", "password" }.Contains(Input.InputType) && Input.Name.Length > 0 && Input.Value.Length == 0)
+						if (intTextInputTypes.Contains(Input.InputType) && Input.Name.Length > 0 && Input.Value.Length == 0)
 						{
 							FormToSubmit.FindElement(By.Name(Input.Name)).SendKeys(intFillerWord);
 						}

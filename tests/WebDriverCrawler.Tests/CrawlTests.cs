@@ -45,10 +45,10 @@ namespace WebDriverCrawler.Tests
 					try { Context = Server.GetContext(); } catch (Exception) { return; }
 					String Page = Context.Request.Url.AbsolutePath.TrimStart('/');
 					lock (Requested) Requested.Add(Page);
-					String File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Site", Page);
-					if (Page.Length > 0 && System.IO.File.Exists(File))
+					String PagePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Site", Page);
+					if (Page.Length > 0 && File.Exists(PagePath))
 					{
-						byte[] Content = System.IO.File.ReadAllBytes(File);
+						byte[] Content = File.ReadAllBytes(PagePath);
 						Context.Response.ContentType = "text/html";
 						Context.Response.OutputStream.Write(Content, 0, Content.Length);
 					}
