@@ -195,9 +195,9 @@ namespace WebDriverCrawler.CrawlTree
 
 		public Boolean IsChildNode(CrawlTreeNode _Node)
 		{
-			foreach (CrawlActionType SubjectLinkCollection in intChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in intChildNodes.Keys)
 			{
-				foreach (CrawlTreeNode Node in intChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode Node in intChildNodes[ChildActionType])
 				{
 					if (Node.NodeId == _Node.NodeId) return true;
 				}
@@ -216,9 +216,9 @@ namespace WebDriverCrawler.CrawlTree
 
 			if (IsChildNode(_Node)) return this;
 
-			foreach (CrawlActionType SubjectLinkCollection in intChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in intChildNodes.Keys)
 			{
-				foreach (CrawlTreeNode Node in intChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode Node in intChildNodes[ChildActionType])
 				{
 					if (Node.IsChildNode(_Node))
 					{
@@ -237,9 +237,9 @@ namespace WebDriverCrawler.CrawlTree
 		{
 			if (intNodeId == _NodeId) return this;
 
-			foreach (CrawlActionType SubjectLinkCollection in intChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in intChildNodes.Keys)
 			{
-				foreach (CrawlTreeNode Node in intChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode Node in intChildNodes[ChildActionType])
 				{
 					CrawlTreeNode AncestorNode = Node.FindNodeAmongDesendants(_NodeId);
 					if (AncestorNode != null) return AncestorNode;
@@ -257,9 +257,9 @@ namespace WebDriverCrawler.CrawlTree
 		{
 			if(ParentNode != null)
 			{
-				foreach (CrawlActionType SubjectLinkCollection in ParentNode.ChildNodes.Keys)
+				foreach (CrawlActionType ChildActionType in ParentNode.ChildNodes.Keys)
 				{
-					foreach (CrawlTreeNode Node in ParentNode.ChildNodes[SubjectLinkCollection])
+					foreach (CrawlTreeNode Node in ParentNode.ChildNodes[ChildActionType])
 					{
 						if (Node.IsSimilar(_NodeToCheck))
 						{
@@ -302,9 +302,9 @@ namespace WebDriverCrawler.CrawlTree
 				}
 			}
 
-			foreach (CrawlActionType SubjectLinkCollection in intChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in intChildNodes.Keys)
 			{
-				foreach (CrawlTreeNode Node in intChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode Node in intChildNodes[ChildActionType])
 				{
 					if (Node.CheckIfNodeVisited(_Node)) return true;
 				}

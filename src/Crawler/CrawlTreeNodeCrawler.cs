@@ -89,11 +89,11 @@ namespace WebDriverCrawler.Crawler
 
 		private void CrawlChildNodes()
 		{
-			foreach (CrawlActionType SubjectLinkCollection in NodeToCrawl.ChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in NodeToCrawl.ChildNodes.Keys)
 			{
 				// Order follows the dictionary keys, so links are explored before script links,
 				// forms, events, options and passive links.
-				foreach (CrawlTreeNode ChildNode in NodeToCrawl.ChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode ChildNode in NodeToCrawl.ChildNodes[ChildActionType])
 				{
 					CrawlTreeNodeCrawler Crawler = new CrawlTreeNodeCrawler(ChildNode, CurrentCrawler);
 					Crawler.Crawl();

@@ -76,9 +76,9 @@ namespace WebDriverCrawler.Crawler
 				Main.CurrentUi.ShowLog(String.Format("{0}{1} {2} {3}", new String(' ', 2 * _Node.NodeDepth), _Node.NodeId, _Node.ActionType, _Node.NodeUrl));
 			}
 
-			foreach (CrawlActionType SubjectLinkCollection in _Node.ChildNodes.Keys)
+			foreach (CrawlActionType ChildActionType in _Node.ChildNodes.Keys)
 			{
-				foreach (CrawlTreeNode ChildNode in _Node.ChildNodes[SubjectLinkCollection])
+				foreach (CrawlTreeNode ChildNode in _Node.ChildNodes[ChildActionType])
 				{
 					ShowVisitedNodes(ChildNode);
 				}
