@@ -225,8 +225,7 @@ namespace WebDriverCrawler.CrawlTree
 						return Node;
 					}
 
-					CrawlTreeNode AncestorNode = Node.FindNodeAmongDesendants(_Node.intNodeId);
-					if (AncestorNode != null) return Node;
+					if (Node.FindNodeAmongDesendants(_Node.intNodeId) != null) return Node;
 				}
 			}
 
@@ -241,8 +240,8 @@ namespace WebDriverCrawler.CrawlTree
 			{
 				foreach (CrawlTreeNode Node in intChildNodes[ChildActionType])
 				{
-					CrawlTreeNode AncestorNode = Node.FindNodeAmongDesendants(_NodeId);
-					if (AncestorNode != null) return AncestorNode;
+					CrawlTreeNode FoundNode = Node.FindNodeAmongDesendants(_NodeId);
+					if (FoundNode != null) return FoundNode;
 				}
 			}
 
