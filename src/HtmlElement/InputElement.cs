@@ -11,7 +11,7 @@ namespace WebDriverCrawler.HtmlElement
 		private String intInputType = "";
 		private String intValue = "";
 
-		public InputElement(IWebElement _Element, int _ElementIdex):base(_Element , _ElementIdex)
+		public InputElement(IWebElement _Element, int _ElementIndex):base(_Element , _ElementIndex)
 		{
 			intInputType = Tools.GetAttributeValue(_Element, "type");
 			intValue = Tools.GetAttributeValue(_Element,"value");

@@ -10,7 +10,7 @@ namespace WebDriverCrawler.HtmlElement
 	{
 		private String intValue = "";
 
-		public OptionElement(IWebElement _Element, int _ElementIdex):base(_Element , _ElementIdex)
+		public OptionElement(IWebElement _Element, int _ElementIndex):base(_Element , _ElementIndex)
 		{
 			intValue = Tools.GetAttributeValue(_Element, "value");
 		}
