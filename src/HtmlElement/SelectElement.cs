@@ -13,10 +13,10 @@ namespace WebDriverCrawler.HtmlElement
             : base(_Element, _ElementIndex)
         {
             // Options are read once, at construction; later page changes are not reflected.
-            foreach(var _option in _Element.FindElements(By.TagName("option")))
+            foreach(var Option in _Element.FindElements(By.TagName("option")))
             {
                 // Each option gets -1 rather than its position.
-                intOptionElements.Add(new OptionElement(_option,-1));
+                intOptionElements.Add(new OptionElement(Option,-1));
             }
         }
 
